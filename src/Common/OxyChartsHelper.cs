@@ -1,0 +1,59 @@
+using OxyPlot;
+using OxyPlot.Axes;
+using System.Windows.Media;
+
+namespace HTControlViewer.Common
+{
+    static class OxyChartsHelper
+    {
+        /// <summary>
+        /// Copies alpha as well as RGB, so transparency survives the round trip between the WPF and
+        /// OxyPlot colour types.
+        /// </summary>
+        public static Color OxyColorToColor(OxyColor oxyColor)
+        {
+            return Color.FromArgb(oxyColor.A, oxyColor.R, oxyColor.G, oxyColor.B);
+        }
+
+        public static OxyColor ColorToOxyColor(Color color)
+        {
+            return OxyColor.FromArgb(color.A, color.R, color.G, color.B);
+        }
+
+        /// <summary>
+        /// Goes through OxyColorByDefault, so WPF and OxyPlot colours match for the same index.
+        /// </summary>
+        public static Color ColorByDefault(int index)
+        {
+            return OxyColorToColor(OxyColorByDefault(index));
+        }
+
+        /// <summary>
+        /// Sixteen distinct colours for indexes 0 to 15. Any other index, including negatives and
+        /// 16 or more, falls back to red, so it looks the same as index 4.
+        /// </summary>
+        public static OxyColor OxyColorByDefault(int index)
+        {
+            switch (index)
+            {
+                case 0: return OxyColors.Green;
+                case 1: return OxyColors.Brown;
+                case 2: return OxyColors.Gray;
+                case 3: return OxyColors.Blue;
+                case 4: return OxyColors.Red;
+                case 5: return OxyColors.Orange;
+                case 6: return OxyColors.Olive;
+                case 7: return OxyColors.BurlyWood;
+                case 8: return OxyColors.DarkViolet;
+                case 9: return OxyColors.Fuchsia;
+                case 10: return OxyColors.MediumPurple;
+                case 11: return OxyColors.SaddleBrown;
+                case 12: return OxyColors.SteelBlue;
+                case 13: return OxyColors.MediumOrchid;
+                case 14: return OxyColors.MediumSeaGreen;
+                case 15: return OxyColors.LightCoral;
+                default: return OxyColors.Red;
+            }
+        }
+    }
+}

@@ -440,7 +440,7 @@ namespace HTControlViewer.ViewModels
 
                 ls1.Color = curMO == null ? OxyChartsHelper.OxyColorByDefault(result.Index) :
                     OxyChartsHelper.ColorToOxyColor(HTControl.Common.Util.ConvertColorFromString(curMO.PreferredColor, OxyChartsHelper.ColorByDefault(result.Index)));
-                ls1.Smooth = false;
+                ls1.InterpolationAlgorithm = null;
                 ls1.MinimumSegmentLength = 10;
                 ls1.LineJoin = LineJoin.Miter;
                 ls1.Tag = new DataSeriesDefinition { Index = result.Index, Type = type, GeneralType = gType };

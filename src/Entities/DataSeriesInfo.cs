@@ -1,0 +1,9 @@
+namespace HTControlViewer.Entities
+{
+    /// <summary>
+    /// Named by MainViewModel's using lines; nothing uses it yet.
+    /// </summary>
+    class DataSeriesInfo
+    {
+    }
+}

@@ -385,8 +385,8 @@ namespace HTControlViewer.ViewModels
 
         /// <summary>
         /// The parameter picks the target set: "Master2", "Master", or anything else for the
-        /// current result. The loaded file is stored as the current result whatever the target, so
-        /// a later profile change reprocesses it into the current set. The overlay stays up until
+        /// current result. Only a file loaded into the current set is stored as the current result,
+        /// which a later profile change reprocesses. The overlay stays up until
         /// loading finishes. An exception from the read is not caught, so the overlay would stay
         /// up.
         /// </summary>
@@ -414,7 +414,6 @@ namespace HTControlViewer.ViewModels
 
                 TestResult loadedResult = taskTestResult.Result;
 
-                _currentTestResult = loadedResult;
                 await Task.Run(() => 
                 {
                 if ((string)param == "Master2")
@@ -427,6 +426,7 @@ namespace HTControlViewer.ViewModels
                 }
                 else
                 {
+                    _currentTestResult = loadedResult;
                     ProcessResult(loadedResult, DataResults, AverageDataResults, PWMResults, AveragePWMResults, _currentGearBoxProfile);
                 }
                 });
@@ -519,8 +519,7 @@ namespace HTControlViewer.ViewModels
         /// <summary>
         /// Builds one series per measured object, sampling it at each step start time. Example:
         /// with step times [0, 2000, 5000], samples from [0, 4000] give values at 0, 2000 and 5000
-        /// taken from the samples at 0, 0 and 4000. As soon as an object has no full series, the
-        /// whole method returns and later objects are skipped.
+        /// taken from the samples at 0, 0 and 4000. An object with no full series is skipped.
         /// </summary>
         private static void ProcessAverageResult(HTCTestScenario scenario, List<IMeasureResult> full_collection, List<IMeasureResult> av_collection,
             IEnumerable<IMeasuredObject> pList)
@@ -536,13 +535,12 @@ namespace HTControlViewer.ViewModels
             {
                 DataResult p = new DataResult(item.Index);
                 if (full_collection.FirstOrDefault(t => t.Index == item.Index) == null)
-                    return;
+                    continue;
                 for (int i = steps_min; i < steps_max; i++)
                 {
                     var o = full_collection.FirstOrDefault(t => t.Index == item.Index).Result.LastOrDefault(t => t.Time <= stepTimeQueue[i]);
-                    // Steps that start before the first sample produce no point. The averaged
-                    // series can then be shorter than the step count, and its positions no longer
-                    // match step indexes.
+                    // Steps that start before the first sample produce no point, so UpdateTables
+                    // finds each step's point by its time.
                     if (o != null)
                         p.Result.Add(new DataPoint() { Time = stepTimeQueue[i], Value = o.Value });
                 }
@@ -610,12 +608,13 @@ namespace HTControlViewer.ViewModels
                     for (int i = 0; i < 16; i++)
                     {
                         var res = _dataResultsAverage.FirstOrDefault(t => t.Index == i);
-                        // The value is read by step index within the averaged series. A series
-                        // with too few points leaves that cell empty.
-                        if (res != null && res.PointsCount > step.Index)
+                        // The value is the averaged point at the step's start. A step with no
+                        // sample by then leaves that cell empty.
+                        var point = res == null ? null : res.Result.FirstOrDefault(t => t.Time == times[step.Index]);
+                        if (point != null)
                         {
                             ResultTableItem resultitem = new ResultTableItem();
-                            resultitem.Value = res.Result[(int)step.Index].Value;
+                            resultitem.Value = point.Value;
                             newrow.Results[i] = resultitem;
                         }
                     }
@@ -637,10 +636,11 @@ namespace HTControlViewer.ViewModels
                     for (int i = 0; i < 16; i++)
                     {
                         var res = _pwmResultsAverage.FirstOrDefault(t => t.Index == i);
-                        if (res != null && res.PointsCount > step.Index)
+                        var point = res == null ? null : res.Result.FirstOrDefault(t => t.Time == times[step.Index]);
+                        if (point != null)
                         {
                             ResultTableItem resultitem = new ResultTableItem();
-                            resultitem.Value = res.Result[(int)step.Index].Value;
+                            resultitem.Value = point.Value;
                             newrow.Results[i] = resultitem;
                         }
                     }

@@ -35,13 +35,13 @@ namespace HTControl.Common.Entities
                 case ".rslt":
                     using (var stream = File.OpenRead(path))
                     {
-                        return (TestResult)new XmlSerializer(typeof(TestResult)).Deserialize(stream);
+                        return (TestResult)TestResult.XmlFormat.Deserialize(stream);
                     }
                 case ".rslz":
                     using (var zip = ZipFile.OpenRead(path))
                     using (var stream = zip.Entries[0].Open())
                     {
-                        return (TestResult)new XmlSerializer(typeof(TestResult)).Deserialize(stream);
+                        return (TestResult)TestResult.XmlFormat.Deserialize(stream);
                     }
                 case ".rslb":
                     using (var reader = new BinaryReader(File.OpenRead(path)))

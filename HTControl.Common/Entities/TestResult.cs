@@ -11,6 +11,11 @@ namespace HTControl.Common.Entities
     /// </summary>
     public class TestResult
     {
+        /// <summary>
+        /// The .rslt format, read by Configuration and written by both Save methods.
+        /// </summary>
+        internal static readonly XmlSerializer XmlFormat = new XmlSerializer(typeof(TestResult));
+
         public DateTime Date { get; set; }
 
         public List<DataResult> DataResults { get; set; }
@@ -21,7 +26,7 @@ namespace HTControl.Common.Entities
         {
             using (var stream = File.Create(path))
             {
-                new XmlSerializer(typeof(TestResult)).Serialize(stream, this);
+                XmlFormat.Serialize(stream, this);
             }
         }
 
@@ -30,7 +35,7 @@ namespace HTControl.Common.Entities
             using (var zip = new ZipArchive(File.Create(path), ZipArchiveMode.Create))
             using (var stream = zip.CreateEntry(Path.ChangeExtension(Path.GetFileName(path), ".rslt")).Open())
             {
-                new XmlSerializer(typeof(TestResult)).Serialize(stream, this);
+                XmlFormat.Serialize(stream, this);
             }
         }
     }

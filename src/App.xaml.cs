@@ -28,8 +28,8 @@ namespace HTControlViewer
             }
             else if (e.Args.Length == 1 && !string.IsNullOrEmpty(e.Args[0]))
             {
-                // Only the one-argument path shows a message on failure. A throw from the
-                // two-argument call is not caught here.
+                // InitWithArgs reports a result file it can't read itself, with either count of
+                // arguments.
                 try
                 {
                     mainVM.InitWithArgs(string.Empty, e.Args[0]);

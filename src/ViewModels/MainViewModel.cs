@@ -387,8 +387,7 @@ namespace HTControlViewer.ViewModels
         /// The parameter picks the target set: "Master2", "Master", or anything else for the
         /// current result. Only a file loaded into the current set is stored as the current result,
         /// which a later profile change reprocesses. The overlay stays up until
-        /// loading finishes. An exception from the read is not caught, so the overlay would stay
-        /// up.
+        /// loading finishes. A file that can't be read is reported and changes no set.
         /// </summary>
         private async void OpenFile(object param)
         {
@@ -410,7 +409,16 @@ namespace HTControlViewer.ViewModels
                 {
                     return Configuration.OpenFileResult(file_path);
                 });
-                await taskTestResult;
+                try
+                {
+                    await taskTestResult;
+                }
+                catch (Exception)
+                {
+                    OverlayEnabled = false;
+                    MessageBox.Show("Can't open file!", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
 
                 TestResult loadedResult = taskTestResult.Result;
 
@@ -444,6 +452,7 @@ namespace HTControlViewer.ViewModels
         /// <summary>
         /// Startup entry with optional profile and result paths. A missing or empty path just skips
         /// that part. Profile errors are swallowed, so the result still loads without a profile.
+        /// A result file that can't be read is reported, and the window stays usable.
         /// The document shown is the first PDF found in the profile folder.
         /// </summary>
         public async void InitWithArgs(string gearBoxProfileFilePath, string resultFilePath)
@@ -473,7 +482,15 @@ namespace HTControlViewer.ViewModels
 
             if (!String.IsNullOrEmpty(resultFilePath) && File.Exists(resultFilePath))
             {
-                TestResult loadedResult = await Task.Run(() => Configuration.OpenFileResult(resultFilePath));
+                TestResult loadedResult = null;
+                try
+                {
+                    loadedResult = await Task.Run(() => Configuration.OpenFileResult(resultFilePath));
+                }
+                catch (Exception)
+                {
+                    MessageBox.Show("Can't open file!", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                }
                 _currentTestResult = loadedResult;
                 await Task.Run(() =>
                 {

@@ -8,7 +8,7 @@ namespace HTControlViewer.Common
 
     static class Constants
     {
-        public const double MinSegementLength = 10.0;
+        public const double MinSegmentLength = 10.0;
         public const LineJoin LineJoin = OxyPlot.LineJoin.Miter;
         /// <summary>
         /// The channel period and the PWM period differ, so the two kinds of series are spaced

@@ -194,11 +194,11 @@ namespace HTControlViewer.ViewModels
 
                 // Every series in the model is assumed to carry a DataSeriesDefinition tag; a
                 // series without one makes this cast throw.
-                var i = _plotViewModel.Series.FirstOrDefault(ser => ((DataSeriesDefinition)ser.Tag).Index == def.Index
+                var series = _plotViewModel.Series.FirstOrDefault(ser => ((DataSeriesDefinition)ser.Tag).Index == def.Index
                             && ((DataSeriesDefinition)ser.Tag).Type == def.Type);
-                if (i != null)
+                if (series != null)
                 {
-                    i.IsVisible = e.IsVisible;
+                    series.IsVisible = e.IsVisible;
                     _plotViewModel.InvalidatePlot(false);
                     // Factor 1 keeps the current zoom but makes the plot recompute the axes after
                     // a curve is shown or hidden.
@@ -215,20 +215,18 @@ namespace HTControlViewer.ViewModels
         {
             if (sender is ActiveLegendViewModel)
             {
-                DataSeriesDefinition dd = new DataSeriesDefinition();
-                dd.Index = e.Index;
                 if (sender.Equals(_pressureActiveLegendVM))
                 {
-                    foreach (var db in ReturnAllPressureSeries().Where(lser => ((DataSeriesDefinition)lser.Tag).Index == e.Index))
+                    foreach (var series in ReturnAllPressureSeries().Where(lser => ((DataSeriesDefinition)lser.Tag).Index == e.Index))
                     {
-                        db.Color = OxyChartsHelper.ColorToOxyColor(e.Color);
+                        series.Color = OxyChartsHelper.ColorToOxyColor(e.Color);
                     }
                 }
                 else if (sender.Equals(_solenoidActiveLegendVM))
                 {
-                    foreach (var dc in ReturnAllPWMSeries().Where(lser => ((DataSeriesDefinition)lser.Tag).Index == e.Index))
+                    foreach (var series in ReturnAllPWMSeries().Where(lser => ((DataSeriesDefinition)lser.Tag).Index == e.Index))
                     {
-                        dc.Color = OxyChartsHelper.ColorToOxyColor(e.Color);
+                        series.Color = OxyChartsHelper.ColorToOxyColor(e.Color);
                     }
                 }
                 else
@@ -272,7 +270,7 @@ namespace HTControlViewer.ViewModels
             ZStepNamesAxis.MaximumRange = 100;
             // This axis shares the time axis's scale and uses its tick positions only to place
             // step-name labels, so its ticks and gridlines are hidden.
-            ZStepNamesAxis.LabelFormatter = _stepNamesFormatter2;
+            ZStepNamesAxis.LabelFormatter = _stepNamesFormatter;
 
 
             YDataAxis = new LinearAxis();
@@ -345,7 +343,7 @@ namespace HTControlViewer.ViewModels
         /// Turns an axis value in seconds into the name of the test step running at that time. The
         /// scenario works in milliseconds, so 2.5 s is looked up as 2500.
         /// </summary>
-        private string _stepNamesFormatter2(double d)
+        private string _stepNamesFormatter(double d)
         {
             // No profile is loaded yet, so the labels stay blank.
             if (_parent.CurrentGearBoxProfile == null)
@@ -376,14 +374,14 @@ namespace HTControlViewer.ViewModels
             {
                 // Sample times are in milliseconds; dividing by 1000 gives seconds for the time
                 // axis.
-                ser.Points.Add(new OxyPlot.DataPoint(Axis.ToDouble(source[0].Time / 1000d), (double)source[0].Value));
+                ser.Points.Add(new OxyPlot.DataPoint(Axis.ToDouble(source[0].Time / 1000d), source[0].Value));
             }
             int count = 0;
             double val = 0;
             for (int i = 0; i < source.Count; i++)
             {
                 count++;
-                val = val += source[i].Value;
+                val += source[i].Value;
                 if (count == avg_count)
                 {
                     ser.Points.Add(new OxyPlot.DataPoint(Axis.ToDouble(source[i].Time / 1000d), val / count));
@@ -415,38 +413,38 @@ namespace HTControlViewer.ViewModels
                 // Channels with no matching measured object fall back to a generated name like
                 // "Pressure 3" and a default colour chosen by index.
                 var curMO = measuredObjects.FirstOrDefault(t => t.Index == result.Index);
-                LineSeries ls1 = new LineSeries();
-                ProcessPlotPoints(ls1, result.Result, points_average);
-                ls1.XAxisKey = xAxisKey;
-                ls1.YAxisKey = yAxisKey;
+                LineSeries lineSeries = new LineSeries();
+                ProcessPlotPoints(lineSeries, result.Result, points_average);
+                lineSeries.XAxisKey = xAxisKey;
+                lineSeries.YAxisKey = yAxisKey;
                 switch (type)
                 {
                     case SeriesType.Channel:
                     case SeriesType.PWM:
-                        ls1.Title = string.Format("{0}", curMO == null ? string.Format("{0} {1}", type == SeriesType.Channel ? "Pressure" : "PWM", result.Index + 1) : curMO.DisplayName);
-                        ls1.LineStyle = LineStyle.Solid;
+                        lineSeries.Title = string.Format("{0}", curMO == null ? string.Format("{0} {1}", type == SeriesType.Channel ? "Pressure" : "PWM", result.Index + 1) : curMO.DisplayName);
+                        lineSeries.LineStyle = LineStyle.Solid;
                         break;
                     case SeriesType.Channel_1:
                     case SeriesType.PWM_1:
-                        ls1.Title = string.Format("{0}: Master", curMO == null ? string.Format("{0} {1}", type == SeriesType.Channel_1 ? "Pressure" : "PWM", result.Index + 1) : curMO.DisplayName);
-                        ls1.LineStyle = LineStyle.Dash;
+                        lineSeries.Title = string.Format("{0}: Master", curMO == null ? string.Format("{0} {1}", type == SeriesType.Channel_1 ? "Pressure" : "PWM", result.Index + 1) : curMO.DisplayName);
+                        lineSeries.LineStyle = LineStyle.Dash;
                         break;
                     case SeriesType.Channel_2:
                     case SeriesType.PWM_2:
-                        ls1.Title = string.Format("{0}: Master 2", curMO == null ? string.Format("{0} {1}", type == SeriesType.Channel_2 ? "Pressure" : "PWM", result.Index + 1) : curMO.DisplayName);
-                        ls1.LineStyle = LineStyle.DashDotDot;
+                        lineSeries.Title = string.Format("{0}: Master 2", curMO == null ? string.Format("{0} {1}", type == SeriesType.Channel_2 ? "Pressure" : "PWM", result.Index + 1) : curMO.DisplayName);
+                        lineSeries.LineStyle = LineStyle.DashDotDot;
                         break;
                 }
 
-                ls1.Color = curMO == null ? OxyChartsHelper.OxyColorByDefault(result.Index) :
+                lineSeries.Color = curMO == null ? OxyChartsHelper.OxyColorByDefault(result.Index) :
                     OxyChartsHelper.ColorToOxyColor(HTControl.Common.Util.ConvertColorFromString(curMO.PreferredColor, OxyChartsHelper.ColorByDefault(result.Index)));
-                ls1.InterpolationAlgorithm = null;
-                ls1.MinimumSegmentLength = 10;
-                ls1.LineJoin = LineJoin.Miter;
-                ls1.Tag = new DataSeriesDefinition { Index = result.Index, Type = type, GeneralType = gType };
+                lineSeries.InterpolationAlgorithm = null;
+                lineSeries.MinimumSegmentLength = Constants.MinSegmentLength;
+                lineSeries.LineJoin = Constants.LineJoin;
+                lineSeries.Tag = new DataSeriesDefinition { Index = result.Index, Type = type, GeneralType = gType };
                 // Pressure curves start visible and solenoid curves start hidden, for every run.
-                ls1.IsVisible = type == SeriesType.Channel || type == SeriesType.Channel_1 || type == SeriesType.Channel_2;
-                plotViewModel.Series.Add(ls1);
+                lineSeries.IsVisible = type == SeriesType.Channel || type == SeriesType.Channel_1 || type == SeriesType.Channel_2;
+                plotViewModel.Series.Add(lineSeries);
             }
             plotViewModel.InvalidatePlot(true);
         }

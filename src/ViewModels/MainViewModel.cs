@@ -10,10 +10,8 @@ using Microsoft.Win32;
 using System.IO;
 using System.Diagnostics;
 using System.Windows;
-using HTControlViewer.Entities;
 using OxyPlot;
 using OxyPlot.Axes;
-using DataSeriesInfo = HTControlViewer.Entities.DataSeriesInfo;
 using DataPoint = HTControl.Common.Entities.DataPoint;
 using OxyPlot.Xps;
 
@@ -398,14 +396,14 @@ namespace HTControlViewer.ViewModels
             else
                 fileDialog.InitialDirectory = Path.GetDirectoryName(_currentProfileFilePath);
 
-            bool? cond = fileDialog.ShowDialog();
-            if (cond.HasValue && cond.Value)
+            bool? dialogResult = fileDialog.ShowDialog();
+            if (dialogResult.HasValue && dialogResult.Value)
             {
                 string file_path = fileDialog.FileName;
                 OverlayEnabled = true;
                 // Reading and processing run off the UI thread. Chart and table updates run after
                 // the awaits, back on the calling context.
-                var taskTestResult = Task<TestResult>.Run(() =>
+                var taskTestResult = Task.Run(() =>
                 {
                     return Configuration.OpenFileResult(file_path);
                 });
@@ -539,7 +537,7 @@ namespace HTControlViewer.ViewModels
         /// taken from the samples at 0, 0 and 4000. An object with no full series is skipped.
         /// </summary>
         private static void ProcessAverageResult(HTCTestScenario scenario, List<IMeasureResult> full_collection, List<IMeasureResult> av_collection,
-            IEnumerable<IMeasuredObject> pList)
+            IEnumerable<IMeasuredObject> measuredObjects)
         {
             if (scenario == null || scenario.Steps == null || scenario.Steps.Count < 1)
                 return;
@@ -548,20 +546,20 @@ namespace HTControlViewer.ViewModels
             int steps_min = scenario.Steps.Min(t => t.Index),
                 steps_max = scenario.Steps.Max(t => t.Index) + 1;
             long[] stepTimeQueue = scenario.GetStepTimesArray();
-            foreach (var item in pList)
+            foreach (var item in measuredObjects)
             {
-                DataResult p = new DataResult(item.Index);
+                DataResult averageResult = new DataResult(item.Index);
                 if (full_collection.FirstOrDefault(t => t.Index == item.Index) == null)
                     continue;
                 for (int i = steps_min; i < steps_max; i++)
                 {
-                    var o = full_collection.FirstOrDefault(t => t.Index == item.Index).Result.LastOrDefault(t => t.Time <= stepTimeQueue[i]);
+                    var sample = full_collection.FirstOrDefault(t => t.Index == item.Index).Result.LastOrDefault(t => t.Time <= stepTimeQueue[i]);
                     // Steps that start before the first sample produce no point, so UpdateTables
                     // finds each step's point by its time.
-                    if (o != null)
-                        p.Result.Add(new DataPoint() { Time = stepTimeQueue[i], Value = o.Value });
+                    if (sample != null)
+                        averageResult.Result.Add(new DataPoint() { Time = stepTimeQueue[i], Value = sample.Value });
                 }
-                av_collection.Add(p);
+                av_collection.Add(averageResult);
             }
         }
 
@@ -613,15 +611,15 @@ namespace HTControlViewer.ViewModels
             if(CurrentGearBoxProfile != null && CurrentGearBoxProfile.MainTestScenario != null && CurrentGearBoxProfile.MainTestScenario.Steps != null && CurrentGearBoxProfile.MainTestScenario.Steps.Count > 0)
             {
                 var times = CurrentGearBoxProfile.MainTestScenario.GetStepTimesArray();
-                int step_indicator = 0;
+                int stepStartTime = 0;
                 foreach (var step in CurrentGearBoxProfile.MainTestScenario.Steps)
                 {
                     ResultTableRow newrow = new ResultTableRow();
                     // Row time is the running sum of step durations in milliseconds. Example:
                     // durations 1.5 and 2 give rows at 0 and 1500. It is also used to look up the
                     // step name.
-                    newrow.Time = step_indicator;
-                    newrow.StepName = CurrentGearBoxProfile.MainTestScenario.GetPeriodNameByTime((long)step_indicator);
+                    newrow.Time = stepStartTime;
+                    newrow.StepName = CurrentGearBoxProfile.MainTestScenario.GetPeriodNameByTime(stepStartTime);
                     for (int i = 0; i < 16; i++)
                     {
                         var res = _dataResultsAverage.FirstOrDefault(t => t.Index == i);
@@ -636,7 +634,7 @@ namespace HTControlViewer.ViewModels
                         }
                     }
                     pressureRows.Add(newrow);
-                    step_indicator += (int)(step.Duration * 1000f);
+                    stepStartTime += (int)(step.Duration * 1000f);
                 }
             }
             _pressureResultTable.UpdateTable(pressureRows);
@@ -644,12 +642,12 @@ namespace HTControlViewer.ViewModels
             if (CurrentGearBoxProfile != null && CurrentGearBoxProfile.MainTestScenario != null && CurrentGearBoxProfile.MainTestScenario.Steps != null && CurrentGearBoxProfile.MainTestScenario.Steps.Count > 0)
             {
                 var times = CurrentGearBoxProfile.MainTestScenario.GetStepTimesArray();
-                int step_indicator = 0;
+                int stepStartTime = 0;
                 foreach (var step in CurrentGearBoxProfile.MainTestScenario.Steps)
                 {
                     ResultTableRow newrow = new ResultTableRow();
-                    newrow.Time = step_indicator;
-                    newrow.StepName = CurrentGearBoxProfile.MainTestScenario.GetPeriodNameByTime((long)step_indicator);
+                    newrow.Time = stepStartTime;
+                    newrow.StepName = CurrentGearBoxProfile.MainTestScenario.GetPeriodNameByTime(stepStartTime);
                     for (int i = 0; i < 16; i++)
                     {
                         var res = _pwmResultsAverage.FirstOrDefault(t => t.Index == i);
@@ -662,7 +660,7 @@ namespace HTControlViewer.ViewModels
                         }
                     }
                     solenoidRows.Add(newrow);
-                    step_indicator += (int)(step.Duration * 1000f);
+                    stepStartTime += (int)(step.Duration * 1000f);
                 }
             }
             _solenoidResultTable.UpdateTable(solenoidRows);
@@ -722,8 +720,8 @@ namespace HTControlViewer.ViewModels
             else
                 d.InitialDirectory = Path.GetDirectoryName(_currentProfileFilePath);
 
-            bool? overwritePrompt = d.ShowDialog();
-            if (overwritePrompt != null && overwritePrompt.Value == true)
+            bool? dialogResult = d.ShowDialog();
+            if (dialogResult != null && dialogResult.Value == true)
             {
                 TestResult savedResult = new TestResult();
                 savedResult.Date = DateTime.Now;
@@ -782,12 +780,12 @@ namespace HTControlViewer.ViewModels
                 d.InitialDirectory = "";
             else
                 d.InitialDirectory = Path.GetDirectoryName(_currentProfileFilePath);
-            bool? overwritePrompt = d.ShowDialog();
-            if (overwritePrompt != null && overwritePrompt.Value == true)
+            bool? dialogResult = d.ShowDialog();
+            if (dialogResult != null && dialogResult.Value == true)
             {
                 // The chart is exported at the plot's current width and height on a white
                 // background.
-                XpsExporter.Export(_generalChartsAreaVM.PlotViewModel as IPlotModel, d.FileName, _generalChartsAreaVM.PlotViewModel.Width, _generalChartsAreaVM.PlotViewModel.Height, OxyColors.White);
+                XpsExporter.Export(_generalChartsAreaVM.PlotViewModel, d.FileName, _generalChartsAreaVM.PlotViewModel.Width, _generalChartsAreaVM.PlotViewModel.Height, OxyColors.White);
             }
         }
 

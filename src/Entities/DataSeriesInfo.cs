@@ -1,9 +1,0 @@
-namespace HTControlViewer.Entities
-{
-    /// <summary>
-    /// Named by MainViewModel's using lines; nothing uses it yet.
-    /// </summary>
-    class DataSeriesInfo
-    {
-    }
-}

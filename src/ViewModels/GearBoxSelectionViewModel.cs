@@ -130,7 +130,7 @@ namespace HTControlViewer.ViewModels
         /// </summary>
         static List<ITreeViewItem> GetItems(string path, GearBoxSelectionViewModel parent)
         {
-            var rs = new List<ITreeViewItem>();
+            var items = new List<ITreeViewItem>();
 
             var directory = new DirectoryInfo(path);
 
@@ -141,7 +141,7 @@ namespace HTControlViewer.ViewModels
                 // Children were already built before this check, so empty subtrees are still
                 // scanned before being discarded.
                 if (tFolder.GetFiles("*.prfl", SearchOption.AllDirectories).Length > 0)
-                    rs.Add(item);
+                    items.Add(item);
             }
 
             FileInfo[] documents = directory.GetFiles("*.pdf");
@@ -153,8 +153,8 @@ namespace HTControlViewer.ViewModels
                 documentPath = documents.First().FullName;
             }
 
-            var ticketFiles = directory.GetFiles("*.prfl");
-            foreach (var file in ticketFiles)
+            var profileFiles = directory.GetFiles("*.prfl");
+            foreach (var file in profileFiles)
             {
                 // Profiles that OpenProfile returns as null are skipped. A throw from it would
                 // stop the whole scan.
@@ -171,11 +171,11 @@ namespace HTControlViewer.ViewModels
 
                     item.MeSelected += parent.SelectedTransmission_MeSelected;
 
-                    rs.Add(item);
+                    items.Add(item);
                 }
             }
 
-            return rs;
+            return items;
         }
 
         /// <summary>

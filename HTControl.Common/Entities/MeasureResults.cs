@@ -10,8 +10,6 @@ namespace HTControl.Common.Entities
         int Index { get; }
 
         List<DataPoint> Result { get; }
-
-        int PointsCount { get; }
     }
 
     /// <summary>
@@ -22,11 +20,6 @@ namespace HTControl.Common.Entities
         public int Index { get; set; }
 
         public List<DataPoint> Result { get; set; }
-
-        public int PointsCount
-        {
-            get { return Result.Count; }
-        }
 
         public DataResult() : this(0)
         {

@@ -82,7 +82,7 @@ namespace HTControl.Common.Tests
             Assert.Equal(new[] { 2, 5 }, opened.DataResults.ConvertAll(r => r.Index));
             Assert.Equal(new long[] { 0, 20 }, opened.DataResults[0].Result.ConvertAll(p => p.Time));
             Assert.Equal(new[] { 1.25, 3.5 }, opened.DataResults[0].Result.ConvertAll(p => p.Value));
-            Assert.Equal(0, opened.DataResults[1].PointsCount);
+            Assert.Empty(opened.DataResults[1].Result);
             Assert.Equal(1, Assert.Single(opened.PWMResults).Index);
             Assert.Equal(0.75, opened.PWMResults[0].Result[0].Value);
         }
@@ -119,7 +119,7 @@ namespace HTControl.Common.Tests
             Assert.Equal(new long[] { 0, 2 }, pressure.Result.ConvertAll(p => p.Time));
             Assert.Equal(new[] { 2.5, 3.5 }, pressure.Result.ConvertAll(p => p.Value));
             Assert.Equal(new[] { 0, 7 }, opened.PWMResults.ConvertAll(r => r.Index));
-            Assert.Equal(0, opened.PWMResults[0].PointsCount);
+            Assert.Empty(opened.PWMResults[0].Result);
             Assert.Equal(10, opened.PWMResults[1].Result[0].Time);
             Assert.Equal(0.5, opened.PWMResults[1].Result[0].Value);
         }
